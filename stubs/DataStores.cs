@@ -33,11 +33,8 @@ namespace Host
 
         public bool Add(ref Profile item)
         {
-            var stored = StoreCopy.Of(item);
-            stored.Id = Guid.NewGuid();
-            _profiles.Add(stored);
-            _activeProfiles[stored.Device.Product_ID] = stored.Id;
-            item = StoreCopy.Of(stored);
+            Duplicate(ref item);
+            _activeProfiles[item.Device.Product_ID] = item.Id;
             return true;
         }
 
