@@ -51,8 +51,9 @@ namespace Configurator.Firefly
                     //add a default profile if none
                     int count = 0;
                     // If counting fails or no data store is present, mode 2 stops here and returns
-                    // true without touching the device.
-                    if (_dataImpl?.Count(item.Device, ref count) != true)
+                    // false without touching the device.
+                    ret = _dataImpl?.Count(item.Device, ref count) == true;
+                    if (!ret)
                         break;
                     if (count <= 0)
                     {
@@ -73,10 +74,10 @@ namespace Configurator.Firefly
                     break;
                 case 3:
                 case 4:
-                    // Modes 3 and 4 go only to the device and leave ret true, so a device failure
-                    // is logged but still reported as success.
+                    // Modes 3 and 4 go only to the device; a device failure is logged and returns false.
                     if (_deviceImpl?.Set(item) != true)
                     {
+                        ret = false;
                         _logger.Error($"Failed to set FeatureMode {item} to device");
                     }
                     else
@@ -167,9 +168,8 @@ namespace Configurator.Firefly
             }
             if (_p2d != null)
             {
-                // Unlike Add and Set, this overwrites the delete result, so the return value
-                // reflects only the device push when one is present.
-                ret = _p2d.SetActiveProfileToDevice(item.Device);
+                // Unlike Add and Set, both the delete and the device push must succeed.
+                ret &= _p2d.SetActiveProfileToDevice(item.Device);
             }
             return ret;
         }

@@ -100,6 +100,7 @@ namespace Configurator.Firefly.Tests
             Assert.Equal(3u, Mat.Mode);
             Assert.True(Set(new FeatureMode { Device = _device, Mode = 4 }));
             Assert.Equal(4u, Mat.Mode);
+            Assert.False(new FireflyFeatureImpl(new ConsoleLogger(), null, null, null).Set(new FeatureMode { Device = _device, Mode = 3 }));
             Assert.True(Set(new FeatureMode { Device = _device, Mode = 1 }));
             Assert.True(Set(new FeatureMode { Device = _device, Mode = 9 }));
             Assert.Equal(4u, Mat.Mode);
