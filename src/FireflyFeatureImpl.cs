@@ -57,17 +57,17 @@ namespace Configurator.Firefly
                         break;
                     if (count <= 0)
                     {
-                        var defprofile = new Profile{ Device = item.Device};
+                        var defaultProfile = new Profile{ Device = item.Device};
                         // The result is overwritten by the active-profile push below, so a failed
                         // default-profile add is only logged.
-                        ret = (_dataImpl.Add(ref defprofile) && defprofile != null);
+                        ret = (_dataImpl.Add(ref defaultProfile) && defaultProfile != null);
                         if (ret)
                             _logger.Info("Default profile added");
                         else
                             _logger.Error("Failed to add default profile.");
                     }
 
-                    //fix all ledpwetsettings and ledbrightness using active profile
+                    //fix all ledpowersettings and ledbrightness using active profile
                     ret = _p2d?.SetActiveProfileToDevice(item.Device) == true;
                     if (!ret)
                         _logger.Error("Failed active profile to device.");

@@ -40,24 +40,24 @@ namespace Configurator.Firefly
             }
 
             //ledbrightness
-            var ledBrichness = new LedBrightness();
-            ledBrichness.Profile = activeProfile;
+            var ledBrightness = new LedBrightness();
+            ledBrightness.Profile = activeProfile;
             // Brightness errors are only logged, so the method still returns true after a failed
             // read or write.
-            if (!_dataImpl.Get(ref ledBrichness) || !_deviceImpl.Set(ledBrichness))
+            if (!_dataImpl.Get(ref ledBrightness) || !_deviceImpl.Set(ledBrightness))
             {
                 _logger.Error("Failed to set active ledbrightness.");
             }
 
             //ledpowersettings
-            var ls = new LedPowerSettings
+            var ledPowerSettings = new LedPowerSettings
             {
                 Device = device,
                 Profile = activeProfile
             };
             // Power settings are read but never sent to the device, and a failed read is only
             // logged.
-            if (!_dataImpl.Get(ref ls))
+            if (!_dataImpl.Get(ref ledPowerSettings))
             {
                 _logger.Error("Failed to get active ledpowersettings.");
             }
