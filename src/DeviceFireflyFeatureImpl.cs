@@ -30,15 +30,15 @@ namespace Configurator.Firefly
         public DeviceFireflyFeatureImpl(ITextLogger logger,
                                        FireflyDeviceInstance device,
                                        IEnumerable<IDeviceFeatureResolver<FeatureMode>> featureModeResolvers,
-                                       IEnumerable<IDeviceFeatureResolver<LedPowerState>> ledPowerStatesResolvers,
+                                       IEnumerable<IDeviceFeatureResolver<LedPowerState>> ledPowerStateResolvers,
                                        IEnumerable<IDeviceFeatureResolver<LedBrightness>> ledBrightnessResolvers)
         {
             _logger = logger;
             _featureModeResolver = featureModeResolvers.FirstOrDefault(resolver => resolver.Id == device.Product_ID) ??
                                    featureModeResolvers.FirstOrDefault(resolver => resolver.Id == 0);
 
-            _ledPowerStateResolver = ledPowerStatesResolvers.FirstOrDefault(resolver => resolver.Id == device.Product_ID) ??
-                                     ledPowerStatesResolvers.FirstOrDefault(resolver => resolver.Id == 0);
+            _ledPowerStateResolver = ledPowerStateResolvers.FirstOrDefault(resolver => resolver.Id == device.Product_ID) ??
+                                     ledPowerStateResolvers.FirstOrDefault(resolver => resolver.Id == 0);
 
             _ledBrightnessResolver = ledBrightnessResolvers.FirstOrDefault(resolver => resolver.Id == device.Product_ID) ??
                                      ledBrightnessResolvers.FirstOrDefault(resolver => resolver.Id == 0);
@@ -48,8 +48,7 @@ namespace Configurator.Firefly
                 logger.Error("Device feature mode resolver unavailable for device {0}.", device.Product_ID);
             }
 
-            // The same field is tested twice, so this amounts to one null check.
-            if ((_ledPowerStateResolver == null) && (_ledPowerStateResolver == null))
+            if (_ledPowerStateResolver == null)
             {
                 logger.Error("Device led power state resolver unavailable for device {0}.", device.Product_ID);
             }
